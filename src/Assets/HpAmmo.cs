@@ -168,6 +168,7 @@ public class HpAmmo : MonoBehaviour
         if(Gold >= flasksPrice[num])
         {
             flasksQuant[num]++;
+            Gold = Gold - flasksPrice[num];
             SetTexts();
         }
     }
