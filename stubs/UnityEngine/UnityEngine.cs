@@ -453,15 +453,14 @@ namespace UnityEngine
     {
         const string file = "PlayerPrefs.txt";
 
-        static Dictionary<string, float> Load() => File.Exists(file)
+        static readonly Dictionary<string, float> prefs = File.Exists(file)
             ? File.ReadAllLines(file).Select(l => l.Split('=')).ToDictionary(p => p[0], p => float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture))
             : new Dictionary<string, float>();
 
-        public static float GetFloat(string key) => Load().TryGetValue(key, out var value) ? value : 0;
+        public static float GetFloat(string key) => prefs.TryGetValue(key, out var value) ? value : 0;
 
         public static void SetFloat(string key, float value)
         {
-            var prefs = Load();
             prefs[key] = value;
             File.WriteAllLines(file, prefs.Select(p => p.Key + "=" + p.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)));
         }
