@@ -86,7 +86,7 @@ public static class Scenes
         gun.BulletEffect = GameObject.Prefab("BulletEffect");
         gun.BulletEffect.AddComponent<ParticleBullet>();
         gun.ParticleBlood = blood;
-        gun.bulletSpeed = 360000;
+        gun.bulletSpeed = 6000;
 
         var screen = Make("UI");
         screen.tag = "UI";

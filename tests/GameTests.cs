@@ -134,8 +134,11 @@ public class GameTests
         Run("310");
         Assert.Equal(0, Count("Bullet"));
         Hp.Ammo = 1;
-        Run("60 Fire1");
+        Application.targetFrameRate = 30;
+        Run("30 Fire1");
+        Application.targetFrameRate = 60;
         Assert.Equal(0, Hp.Ammo);
+        Assert.InRange(Object.FindObjectsOfType<Rigidbody>().Single().velocity.magnitude, 100, 140);
     }
 
     [Fact]
@@ -147,6 +150,8 @@ public class GameTests
         var target = wanderer.GetComponent<NavMeshAgent>().destination;
         Assert.InRange(target.x, 0, 64);
         Assert.InRange(target.z, 0, 64);
+        Run("10");
+        Assert.Equal(target, wanderer.GetComponent<NavMeshAgent>().destination);
         Assert.True(wanderer.GetComponent<Animator>().GetBool("IsWalking"));
         Object.Destroy(wanderer);
         var chaser = Enemy(10);
@@ -181,12 +186,16 @@ public class GameTests
         Spawner.BossisSpawned = true;
         var boss = Enemy(3, 2).GetComponent<HitManager>();
         boss.Hp = 10;
+        boss.drops = new[] { boss.drops[0], boss.drops[1], boss.drops[1] };
+        boss.dropRates = new float[] { 100, 0, 100 };
         Run("40");
         Run("Fire1");
         Assert.Equal(16, Hp.Kills);
         Assert.InRange(Hp.Gold, 651, 703);
         Assert.False(Spawner.BossisSpawned);
         Assert.Equal(4, Spawner.spawnedEnemy);
+        Assert.Equal(2, Count("Ammo"));
+        Assert.Equal(0, Count("Hp"));
     }
 
     [Fact]

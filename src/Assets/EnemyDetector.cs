@@ -41,7 +41,7 @@ public class EnemyDetector : MonoBehaviour
         {
             Move();
         }
-        else if (GetComponent<NavMeshAgent>().pathStatus == NavMeshPathStatus.PathComplete)
+        else if (!GetComponent<NavMeshAgent>().pathPending && GetComponent<NavMeshAgent>().remainingDistance < 0.5f)
         {
             float xObj = Random.Range(xTerrainPos, xTerrainPos + terrainWidth);
             float zObj = Random.Range(zTerrainPos, zTerrainPos + terrainLength);

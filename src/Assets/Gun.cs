@@ -71,7 +71,7 @@ public class Gun : MonoBehaviour
 				GunObj1.GetComponent<Animator>().SetBool("isShooting", true);
 				GameObject bulletObj = Instantiate(bullet, GunPoint.position, GunPoint.rotation);
 				GameObject effect = Instantiate(BulletEffect, GunPoint.position, GunPoint.rotation);
-				bulletObj.GetComponent<Rigidbody>().AddForce(bulletObj.transform.forward * bulletSpeed * Time.deltaTime);
+				bulletObj.GetComponent<Rigidbody>().AddForce(bulletObj.transform.forward * bulletSpeed);
 				effect.GetComponent<ParticleBullet>().ChangePos(bulletObj.transform);
 
 
@@ -98,7 +98,7 @@ public class Gun : MonoBehaviour
 					 Camera.transform.forward.x + Random.Range(-0.08f, 0.08f),
 					 Camera.transform.forward.y + Random.Range(-0.08f, 0.08f),
 					 Camera.transform.forward.z + Random.Range(-0.08f, 0.08f));
-				bulletObj.GetComponent<Rigidbody>().AddForce(direction * bulletSpeed * Time.deltaTime);
+				bulletObj.GetComponent<Rigidbody>().AddForce(direction * bulletSpeed);
 				effect.GetComponent<ParticleBullet>().ChangePos(bulletObj.transform);
 				GameObject.FindGameObjectWithTag("Player").GetComponent<HpAmmo>().UseAmmo(-1f);
 

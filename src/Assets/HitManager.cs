@@ -50,7 +50,7 @@ public class HitManager : MonoBehaviour
 
             }
             counter++;
-            min = rate;
+            min += rate;
 
 
         }

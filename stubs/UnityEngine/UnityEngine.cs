@@ -469,12 +469,13 @@ namespace UnityEngine
     public static class Application
     {
         public static bool hasQuit;
+        public static int targetFrameRate = 60;
 
         public static void Quit() => hasQuit = true;
 
         public static void Step()
         {
-            Time.deltaTime = Time.timeScale / 60f;
+            Time.deltaTime = Time.timeScale / targetFrameRate;
             Time.time += Time.deltaTime;
             var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var behaviour in behaviours.Where(b => !b.started))
