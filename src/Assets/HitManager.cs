@@ -21,14 +21,14 @@ public class HitManager : MonoBehaviour
                 GameObject.FindGameObjectWithTag("Player").GetComponent<HpAmmo>().Kills += 15 ;
                 GameObject.FindGameObjectWithTag("Player").GetComponent<HpAmmo>().GiveGold(Random.Range(100, 150));
                 GameObject.FindGameObjectWithTag("Respawn").GetComponent<SpawnerWithRange>().BossisSpawned = false;
-                DivideSpawnedEnemy(5);
+                ReduceSpawnedEnemy(5);
 
             }
             else
             {
                 GameObject.FindGameObjectWithTag("Player").GetComponent<HpAmmo>().Kills ++;
                 GameObject.FindGameObjectWithTag("Player").GetComponent<HpAmmo>().GiveGold(Random.Range(1, 5));
-                DivideSpawnedEnemy(1);
+                ReduceSpawnedEnemy(1);
             }
             DropanItem();
             GameObject.FindGameObjectWithTag("Player").GetComponent<HpAmmo>().SetTexts();
@@ -55,8 +55,8 @@ public class HitManager : MonoBehaviour
 
         }
     }
-    void DivideSpawnedEnemy(int i)
+    void ReduceSpawnedEnemy(int count)
     {
-        GameObject.FindGameObjectWithTag("Respawn").GetComponent<SpawnerWithRange>().spawnedEnemy -= i;
+        GameObject.FindGameObjectWithTag("Respawn").GetComponent<SpawnerWithRange>().spawnedEnemy -= count;
     }
 }
